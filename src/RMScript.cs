@@ -66,6 +66,7 @@ public partial class RMScript : RandomMap
         string bRemoveArmy = "true";
 
         string triggerStringLocation = null;
+        int idTrigger_MovementLoop = -1;
         int idTrigger_Movement = -1;
         int idTrigger_Spawn = -1;
         int iSpawnArmyID = -1;
@@ -118,11 +119,11 @@ public partial class RMScript : RandomMap
         if (string.IsNullOrEmpty(strTargetLoc) == false)
         {
             // The loop trigger re-sends the deploy army to the target every 19 seconds; it is
-            // created inactive and is never fired here, so something else must start it.
+            // created inactive, and the move below starts it once the army arrives.
             if (bForceArmy == true)
             {
                 //field guides usually dont need to move.
-                CreateTrigger((CAMP_INDEX + m_CurrentCampIndex + "_TRIGGER_LOOP"), false, false, true);
+                idTrigger_MovementLoop = CreateTrigger((CAMP_INDEX + m_CurrentCampIndex + "_TRIGGER_LOOP"), false, false, true);
                 TriggerCondition_Timer(19.0f);
                 TriggerEffect_ArmyMove(playerID, iDepartArmyID, strTargetLoc, "true");
             }
@@ -130,7 +131,7 @@ public partial class RMScript : RandomMap
             //This may seem odd, but we need an intermediate trigger to control whether we move or not (determined later) as
             //JavaScript outside of triggers don't really work this way.
             idTrigger_Movement = CreateTrigger((CAMP_INDEX + m_CurrentCampIndex + "_TRIGGER_MOVE"), false, false);
-            TriggerEffect_ArmyMove(playerID, iDepartArmyID, strTargetLoc, "true");
+            TriggerEffect_ArmyMove(playerID, iDepartArmyID, strTargetLoc, "true", idTrigger_MovementLoop);
         }
         //Create the spawning trigger, we have to do this now due to referencing.    
 
@@ -144,7 +145,7 @@ public partial class RMScript : RandomMap
         if (MaintainCount > 0)
         {
             //Require the player unit count to be below a certain level before spawning.
-            TriggerCondition_PlayerUnitCount(playerID, strDeployUnit, "<=", MaintainCount);
+            TriggerCondition_PlayerUnitCount(playerID, strDeployUnit, "<", MaintainCount);
         }
         if (string.IsNullOrEmpty(strReqQuestVar) == false)
         {
@@ -970,9 +971,7 @@ public partial class RMScript : RandomMap
             {
                 //, melee dps, melee dmg, melee speed (lower is slower), melee spread
                 UtilsCT_ModifyUnitMeleeDPS(i, "CyprusGeneral", 0, 3.0f, 3.0f, 3.0f);
-                // The player ID is fixed at 2 here, not i, so this same forbid is repeated once
-                // for each matching player.
-                UtilsCH_ForbidUnitTypeBySuffix(2, "civ_caravan");
+                UtilsCH_ForbidUnitTypeBySuffix(i, "civ_caravan");
 
                 //Add tower walls.
                 CreateTrigger("ENABLE_WALL_TECH_P" + i);
