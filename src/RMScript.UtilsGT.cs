@@ -3,7 +3,7 @@ using System.Collections.Generic;
 public partial class RMScript : RandomMap
 {
     readonly string[] _gtNuggetGuards = new string[] { "Nugget_Npc_GuardWolf", "Nugget_Npc_BanditArcher", "Nugget_Npc_BadariSlinger" };
-    List<string> _gtNuggetGuardians = new List<string>();
+    List<string> _gtPlacedGuardianTypes = new List<string>();
     int _gtTier;
 
     /// <summary>
@@ -24,7 +24,7 @@ public partial class RMScript : RandomMap
     /// </summary>
     void UtilsGT_Init()
     {
-        foreach (string unitType in _gtNuggetGuardians)
+        foreach (string unitType in _gtPlacedGuardianTypes)
         {
             CreateTrigger("UtilsGT_TRACKING_" + _gtCurrentTrackingIndex++);
             TriggerEffect_ModifyUnitType(0, unitType, "HitPoints", _gtNuggetHp[_gtTier]);
@@ -51,9 +51,9 @@ public partial class RMScript : RandomMap
 
         foreach (string unitType in new string[] { boss, guard })
         {
-            if (_gtNuggetGuardians.Contains(unitType) == false)
+            if (_gtPlacedGuardianTypes.Contains(unitType) == false)
             {
-                _gtNuggetGuardians.Add(unitType);
+                _gtPlacedGuardianTypes.Add(unitType);
             }
         }
     }
