@@ -13,7 +13,7 @@ public partial class RMScript : RandomMap
     void UtilsGT_PreInit()
     {
         int playerLevel = System.Math.Min(VariableGet("PlayerLevel", _gtStartingPlayerLevel), _gtMaxPlayerLevel);
-        _gtTier = System.Math.Clamp((playerLevel - _gtStartingPlayerLevel) / _gtLevelsPerTier, 0, _gtNuggetHp.Length - 1);
+        _gtTier = System.Math.Max((playerLevel - _gtStartingPlayerLevel) / _gtLevelsPerTier, 0);
 
         CreateTrigger("UtilsGT_SET_PLAYER_TIER");
         TriggerEffect_QuestVarSet(_gtPlayerTier, _gtTier);
