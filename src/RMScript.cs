@@ -152,8 +152,7 @@ public partial class RMScript : RandomMap
             // A non-empty quest variable blocks spawning once it is set to any nonzero value.
             TriggerCondition_QuestVarCheck(strReqQuestVar, "==", 0);
         }
-        // The population cap is fixed at 180 here and does not read m_MaxPopAllowed.
-        TriggerCondition_PlayerPopulation(playerID, "<", 180);
+        TriggerCondition_PlayerPopulation(playerID, "<", m_MaxPopAllowed);
         // Every camp stops spawning once ATTACK_COMPLETE becomes nonzero.
         TriggerCondition_QuestVarCheck("ATTACK_COMPLETE", "==", 0);
 
@@ -321,8 +320,7 @@ public partial class RMScript : RandomMap
         {
             TriggerCondition_QuestVarCheck(strReqQuestVar, "==", 0);
         }
-        // The population cap is again fixed at 180 rather than read from m_MaxPopAllowed.
-        TriggerCondition_PlayerPopulation(playerID, "<", 180);
+        TriggerCondition_PlayerPopulation(playerID, "<", m_MaxPopAllowed);
         TriggerCondition_QuestVarCheck("ATTACK_COMPLETE", "==", 0);
 
         TriggerEffect_ArmyDeploy(playerID, iObjSpawnArmyID, strDeployUnit, triggerStringLocation, 1, bRemoveArmy);
@@ -975,9 +973,9 @@ public partial class RMScript : RandomMap
 
                 //Add tower walls.
                 CreateTrigger("ENABLE_WALL_TECH_P" + i);
-                // When tech 0 has status 2, tech 146 is set to status 2.
-                TriggerCondition_TechStatusEquals(i, 0, 2);
-                TriggerEffect_SetTechStatus(i, 146, 2);
+                // When tech 0 is active, tech 146 is made active too.
+                TriggerCondition_TechStatusEquals(i, 0, m_TechStatusActive);
+                TriggerEffect_SetTechStatus(i, 146, m_TechStatusActive);
             }
         }
     }
