@@ -226,12 +226,12 @@ public partial class RMScript : RandomMap
         int idTrigger_Movement = -1;
         int idTrigger_Spawn = -1;
         int iSpawnArmyID = -1;
-        int iObjSpawnArmyID = nPredefinedArmyID;
+        int iDepartArmyID = nPredefinedArmyID;
 
-        if (iObjSpawnArmyID == -1)
+        if (iDepartArmyID == -1)
         {
             //Create an army to deploy to current camp.
-            iObjSpawnArmyID = CreateArmy(playerID, (CAMP_INDEX + m_CurrentCampIndex + "_ARMY_DEPLOY"));
+            iDepartArmyID = CreateArmy(playerID, (CAMP_INDEX + m_CurrentCampIndex + "_ARMY_DEPLOY"));
         }
 
         // The factory is placed between minFactoryDistance and maxFactoryDistance from the given
@@ -285,7 +285,7 @@ public partial class RMScript : RandomMap
                 //field guides usually dont need to move.
                 idTrigger_MovementLoop = CreateTrigger((CAMP_INDEX + m_CurrentCampIndex + "_TRIGGER_LOOP"), false, false, true);
                 TriggerCondition_Timer(nLoopDelay);
-                TriggerEffect_ArmyMove(playerID, iObjSpawnArmyID, strTargetLoc, "true");
+                TriggerEffect_ArmyMove(playerID, iDepartArmyID, strTargetLoc, "true");
             }
 
             //This may seem odd, but we need an intermediate trigger to control whether we move or not (determined later) as
@@ -293,7 +293,7 @@ public partial class RMScript : RandomMap
             idTrigger_Movement = CreateTrigger((CAMP_INDEX + m_CurrentCampIndex + "_TRIGGER_MOVE"), false, false);
             // The loop trigger ID is passed as the arrival event, so a unit that reaches the
             // target starts the looping re-move. It is -1 when bForceArmy is false.
-            TriggerEffect_ArmyMove(playerID, iObjSpawnArmyID, strTargetLoc, "true", idTrigger_MovementLoop);
+            TriggerEffect_ArmyMove(playerID, iDepartArmyID, strTargetLoc, "true", idTrigger_MovementLoop);
         }
         //Create the spawning trigger, we have to do this now due to referencing.    
 
@@ -323,7 +323,7 @@ public partial class RMScript : RandomMap
         TriggerCondition_PlayerPopulation(playerID, "<", m_MaxPopAllowed);
         TriggerCondition_QuestVarCheck("ATTACK_COMPLETE", "==", 0);
 
-        TriggerEffect_ArmyDeploy(playerID, iObjSpawnArmyID, strDeployUnit, triggerStringLocation, 1, bRemoveArmy);
+        TriggerEffect_ArmyDeploy(playerID, iDepartArmyID, strDeployUnit, triggerStringLocation, 1, bRemoveArmy);
         if (idTrigger_Movement > -1)
         {
             TriggerEffect_FireEvent(idTrigger_Movement);
@@ -428,7 +428,7 @@ public partial class RMScript : RandomMap
         //------------------------ 
         float classDistance = 2.0f;
         // Everything placed in any class keeps at least 2 m away from everything else.
-        Constraint constraint1 = new ClassDistanceConstraint("avoid all", Class.All, classDistance);
+        Constraint avoidAllConstraint = new ClassDistanceConstraint("avoid all", Class.All, classDistance);
 
         //Avoid this terrain type by 5m.
         float terrainDistance = 5.0f;
@@ -484,7 +484,7 @@ public partial class RMScript : RandomMap
 
         //Predator constraints
         int predatorVsPredator = 70;
-        Constraint predatorVSpirdatorConstraint = new TypeDistanceConstraint("predator vs predator", predatorType, predatorVsPredator);
+        Constraint predatorVsPredatorConstraint = new TypeDistanceConstraint("predator vs predator", predatorType, predatorVsPredator);
         int predatorForestDistance = 5;
         Constraint predatorForestConstraint = new ClassDistanceConstraint("predator vs forest", forestClass, predatorForestDistance);
 
@@ -625,13 +625,13 @@ public partial class RMScript : RandomMap
                 const float BOSS_ARCHER_LOCATION_X = 0.56f;
                 const float BOSS_ARCHER_LOCATION_Z = 0.83f;
 
-                ObjectDef gastraphesObjA = new ObjectDef("Gastrophes01");
-                gastraphesObjA.AddItem("Gr_Arc_Gastrophes", 1, 0.0f);
-                gastraphesObjA.SetMinDistance(0.0f);
-                gastraphesObjA.SetMaxDistance(2.0f);
-                gastraphesObjA.AddToClass(questTargetClass);             
+                ObjectDef gastrophesObjA = new ObjectDef("Gastrophes01");
+                gastrophesObjA.AddItem("Gr_Arc_Gastrophes", 1, 0.0f);
+                gastrophesObjA.SetMinDistance(0.0f);
+                gastrophesObjA.SetMaxDistance(2.0f);
+                gastrophesObjA.AddToClass(questTargetClass);             
                 // Four archers placed within 2 m of the given point.
-                gastraphesObjA.PlaceAtLoc(4, BOSS_ARCHER_LOCATION_X, BOSS_ARCHER_LOCATION_Z, 4);
+                gastrophesObjA.PlaceAtLoc(4, BOSS_ARCHER_LOCATION_X, BOSS_ARCHER_LOCATION_Z, 4);
 
                 //-------------------------------------------
 
@@ -649,12 +649,12 @@ public partial class RMScript : RandomMap
                 const float MAINFIGHT_ARCHER_LOCATION_X = 0.63f;
                 const float MAINFIGHT_ARCHER_LOCATION_Z = 0.63f;
 
-                ObjectDef gastraphesObjB = new ObjectDef("Gastrophes02");
-                gastraphesObjB.AddItem("Gr_Arc_Gastrophes", 1, 0.0f);
-                gastraphesObjB.SetMinDistance(0.0f);
-                gastraphesObjB.SetMaxDistance(2.0f);
-                gastraphesObjB.AddToClass(questTargetClass);   
-                gastraphesObjB.PlaceAtLoc(4, MAINFIGHT_ARCHER_LOCATION_X, MAINFIGHT_ARCHER_LOCATION_Z, 4);
+                ObjectDef gastrophesObjB = new ObjectDef("Gastrophes02");
+                gastrophesObjB.AddItem("Gr_Arc_Gastrophes", 1, 0.0f);
+                gastrophesObjB.SetMinDistance(0.0f);
+                gastrophesObjB.SetMaxDistance(2.0f);
+                gastrophesObjB.AddToClass(questTargetClass);   
+                gastrophesObjB.PlaceAtLoc(4, MAINFIGHT_ARCHER_LOCATION_X, MAINFIGHT_ARCHER_LOCATION_Z, 4);
                 
             
                 //Guardian 3 (and final) at western part of complex.             
@@ -672,12 +672,12 @@ public partial class RMScript : RandomMap
                 const float GUARDIAN3_ARCHER_LOCATION_X = 0.795f;
                 const float GUARDIAN3_ARCHER_LOCATION_Z = 0.605f;
 
-                ObjectDef gastraphesObjC = new ObjectDef("Gastrophes03");
-                gastraphesObjC.AddItem("Gr_Arc_Gastrophes", 1, 0.0f);
-                gastraphesObjC.SetMinDistance(0.0f);
-                gastraphesObjC.SetMaxDistance(2.0f);
-                gastraphesObjC.AddToClass(questTargetClass);
-                gastraphesObjC.PlaceAtLoc(4, GUARDIAN3_ARCHER_LOCATION_X, GUARDIAN3_ARCHER_LOCATION_Z, 4);                
+                ObjectDef gastrophesObjC = new ObjectDef("Gastrophes03");
+                gastrophesObjC.AddItem("Gr_Arc_Gastrophes", 1, 0.0f);
+                gastrophesObjC.SetMinDistance(0.0f);
+                gastrophesObjC.SetMaxDistance(2.0f);
+                gastrophesObjC.AddToClass(questTargetClass);
+                gastrophesObjC.PlaceAtLoc(4, GUARDIAN3_ARCHER_LOCATION_X, GUARDIAN3_ARCHER_LOCATION_Z, 4);                
             }
         }
 
@@ -701,7 +701,7 @@ public partial class RMScript : RandomMap
             areaForSmallLake.AddToClass(lakeClass);
             areaForSmallLake.SetWaterType(waterType);
             areaForSmallLake.SetBaseHeight(4.0f);
-            areaForSmallLake.AddConstraint(constraint1);
+            areaForSmallLake.AddConstraint(avoidAllConstraint);
             areaForSmallLake.AddConstraint(lakeVsLakeConstraint);
             areaForSmallLake.AddConstraint(eegConstraint);
             areaForSmallLake.SetCoherence(0.5f);
@@ -729,7 +729,7 @@ public partial class RMScript : RandomMap
             areaForForests.SetCoherence(0.5f);
             areaForForests.SetSmoothDistance(10);
             areaForForests.AddToClass(forestClass);
-            areaForForests.AddConstraint(constraint1);
+            areaForForests.AddConstraint(avoidAllConstraint);
             areaForForests.AddConstraint(forestVsForestConstraint);
             areaForForests.AddConstraint(eegConstraint);
             // Gives up after five forests in a row fail to build. A success resets the count, so
@@ -761,7 +761,7 @@ public partial class RMScript : RandomMap
         // Half the map width from the center reaches the map edge, so mines may land anywhere on
         // the map.
         goldMineObj.SetMaxDistance(XFractionToMeters(0.5f));
-        goldMineObj.AddConstraint(constraint1);
+        goldMineObj.AddConstraint(avoidAllConstraint);
         goldMineObj.AddConstraint(forestConstraint);
         goldMineObj.AddConstraint(waterConstraint);
         goldMineObj.AddConstraint(goldConstraint);
@@ -783,7 +783,7 @@ public partial class RMScript : RandomMap
         stoneMineObj.AddItem("MineStone", 1, 0.0f);
         stoneMineObj.SetMinDistance(0.0f);
         stoneMineObj.SetMaxDistance(XFractionToMeters(0.5f));
-        stoneMineObj.AddConstraint(constraint1);
+        stoneMineObj.AddConstraint(avoidAllConstraint);
         stoneMineObj.AddConstraint(forestConstraint);
         stoneMineObj.AddConstraint(waterConstraint);
         stoneMineObj.AddConstraint(stoneConstraint);
@@ -832,10 +832,10 @@ public partial class RMScript : RandomMap
 
         predBearObj.SetMinDistance(0.0f);
         predBearObj.SetMaxDistance(XFractionToMeters(0.5f));
-        predBearObj.AddConstraint(constraint1);
+        predBearObj.AddConstraint(avoidAllConstraint);
         predBearObj.AddConstraint(forestConstraint);
         predBearObj.AddConstraint(waterConstraint);
-        predBearObj.AddConstraint(predatorVSpirdatorConstraint);
+        predBearObj.AddConstraint(predatorVsPredatorConstraint);
         predBearObj.AddConstraint(predatorForestConstraint);
         // Predators use the 30 m quest margin, not the 15 m one.
         predBearObj.AddConstraint(eegFarConstraint);
@@ -848,7 +848,7 @@ public partial class RMScript : RandomMap
         dangerousObj.AddItem(dangerousType, suggestedDangerousTypeNum, 2.0f);
         dangerousObj.SetMinDistance(0.0f);
         dangerousObj.SetMaxDistance(XFractionToMeters(0.5f));
-        dangerousObj.AddConstraint(constraint1);
+        dangerousObj.AddConstraint(avoidAllConstraint);
 
         dangerousObj.AddConstraint(waterConstraint);
         dangerousObj.AddConstraint(dangerousConstraint);
@@ -870,7 +870,7 @@ public partial class RMScript : RandomMap
         berryBerryObj.AddItem("BerryBush", 4, 3.0f);
         berryBerryObj.SetMinDistance(0.0f);
         berryBerryObj.SetMaxDistance(XFractionToMeters(0.5f));
-        berryBerryObj.AddConstraint(constraint1);
+        berryBerryObj.AddConstraint(avoidAllConstraint);
         berryBerryObj.AddConstraint(berryBerryConstraint);
         berryBerryObj.AddConstraint(berryForestConstraint);
         berryBerryObj.AddConstraint(playerConstraint);
@@ -986,23 +986,23 @@ public partial class RMScript : RandomMap
         int armyID = CreateArmy(nAttackerID, "GENERALS_ATTACK");
 
         //Invader army troop assignments
-        foreach (KeyValuePair<string, ObjectDef> object1 in objSet.ObjectList)
+        foreach (KeyValuePair<string, ObjectDef> namedObject in objSet.ObjectList)
         {
-            if (object1.Key == "CyprusGeneral01")
+            if (namedObject.Key == "CyprusGeneral01")
             {
-                AddUnitsToArmy(nAttackerID, armyID, object1.Value.mID);
+                AddUnitsToArmy(nAttackerID, armyID, namedObject.Value.mID);
             }
-            if (object1.Key == "CyprusGeneralEscort01")
+            if (namedObject.Key == "CyprusGeneralEscort01")
             {
-                AddUnitsToArmy(nAttackerID, armyID, object1.Value.mID);
+                AddUnitsToArmy(nAttackerID, armyID, namedObject.Value.mID);
             }
-            if (object1.Key == "CyprusGeneralEscort02")
+            if (namedObject.Key == "CyprusGeneralEscort02")
             {
-                AddUnitsToArmy(nAttackerID, armyID, object1.Value.mID);
+                AddUnitsToArmy(nAttackerID, armyID, namedObject.Value.mID);
             }
-            if (object1.Key == "CyprusGeneralEscort03")
+            if (namedObject.Key == "CyprusGeneralEscort03")
             {
-                AddUnitsToArmy(nAttackerID, armyID, object1.Value.mID);
+                AddUnitsToArmy(nAttackerID, armyID, namedObject.Value.mID);
             }
         }
 
