@@ -462,9 +462,8 @@ public partial class RMScript : RandomMap
         Constraint stoneConstraint = new TypeDistanceConstraint("stone vs stone", "MineStone", stoneVsStone);
 
         //Hunt constraints
-        string huntType1 = huntableType;
         const int huntDistanceMin = 25;
-        Constraint huntDistanceConstraint = new TypeDistanceConstraint("deer vs deer", huntType1, huntDistanceMin);
+        Constraint huntDistanceConstraint = new TypeDistanceConstraint("deer vs deer", huntableType, huntDistanceMin);
         // These distances match the types "gold", "stone" and "tree", not "MineGold" or
         // "MineStone", so they take effect only if such types exist.
         Constraint goldDeerConstraint = new TypeDistanceConstraint("deer vs gold", "gold", 5);
@@ -863,10 +862,8 @@ public partial class RMScript : RandomMap
 
         //------------------------
         // Berries
-        int lastBerries = -1;
         ObjectDef berryBerryObj = new ObjectDef("BerryBush");
         // Example on Standard: 6 clusters of 4 bushes each.
-        lastBerries = 3 * quantityVariance;
         berryBerryObj.AddItem("BerryBush", 4, 3.0f);
         berryBerryObj.SetMinDistance(0.0f);
         berryBerryObj.SetMaxDistance(XFractionToMeters(0.5f));
@@ -875,7 +872,7 @@ public partial class RMScript : RandomMap
         berryBerryObj.AddConstraint(berryForestConstraint);
         berryBerryObj.AddConstraint(playerConstraint);
         berryBerryObj.AddConstraint(eegConstraint);
-        berryBerryObj.PlaceAtLoc(0, 0.5f, 0.5f, lastBerries);
+        berryBerryObj.PlaceAtLoc(0, 0.5f, 0.5f, 3 * quantityVariance);
 
 
         //------------------------
