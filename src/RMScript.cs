@@ -516,7 +516,7 @@ public partial class RMScript : RandomMap
         SetStatusText("", 0.3f);
 
         //------------------------ 
-        // Step 1: Place Players in Safe Areas on Circle
+        // Place Players in Safe Areas on Circle
         //------------------------
         //Place players
         SetPlacementTeam(0);
